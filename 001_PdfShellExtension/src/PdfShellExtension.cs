@@ -60,10 +60,12 @@ namespace PdfShellExtension
             {
                 try
                 {
-                    PdfSplitter.PdfSplitter splitter = new PdfSplitter.PdfSplitter(filePath);
-                    splitter.SetMaxFileSizeMB(sizeMB);
-                    splitter.Verbose = false;
-                    splitter.Split();
+                    using (PdfSplitter.PdfSplitter splitter = new PdfSplitter.PdfSplitter(filePath))
+                    {
+                        splitter.SetMaxFileSizeMB(sizeMB);
+                        splitter.Verbose = false;
+                        splitter.Split();
+                    }
                 }
                 catch (Exception ex)
                 {

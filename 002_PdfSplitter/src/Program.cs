@@ -86,14 +86,22 @@ namespace PdfSplitter
                 }
             }
 
+            // Options without an input file also print help.
+            if (inputPdfFile == null)
+            {
+                PrintHelp();
+                return;
+            }
+
             // The default output folder is the folder of the input file.
             if (outputFolder == null)
             {
                 outputFolder = Path.GetDirectoryName(inputPdfFile);
             }
 
-            // Zero stands for "not given", so "/max 0" also yields the 10 MB default.
-            if (maxSizeMB == 0)
+            // Zero or less stands for "not given", so "/max 0" or a negative size also yields the
+            // 10 MB default.
+            if (maxSizeMB <= 0)
             {
                 maxSizeMB = 10;
             }
