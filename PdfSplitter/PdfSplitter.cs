@@ -161,7 +161,7 @@ namespace PdfSplitter
 
         public double GetMaxFileSizeMB()
         {
-            return (double)_maxSize / (double)_1MB;
+            return (double)_maxSize / _1MB;
         }
 
         public void Dispose()
